@@ -1,0 +1,18 @@
+using UnityEngine;
+
+public class Data1_2 : SceneData
+{
+
+    /// <summary>
+    /// The only spawn area for this stage.
+    /// </summary>
+    private EnemyArea a1 = new EnemyArea(-30d, 0d, 0d, 35d, 8f);
+
+    // Start is called before the first frame update
+    void Start()
+    {
+        // Must be added before the generate rule indexes area.
+        area.Add(a1);
+    }
+
+}

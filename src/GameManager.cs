@@ -107,7 +107,7 @@ public class GameManager : MonoBehaviour
     /// </summary>
     public void RandomUnlock() {
         int curr_stage = PlayerPrefs.GetInt("stage");
-        string weapon = PlayerPrefs.GetString("weapon");
+        string weapon = PlayerPrefs.GetString("weapon", "11000000000");
         if (curr_stage < stagecount && stagenum == curr_stage)
         {
             PlayerPrefs.SetInt("stage", ++curr_stage);

@@ -1,0 +1,6 @@
+/// <summary>
+/// The wizard's fireball, a Bullet.
+/// </summary>
+public class Fireball : Bullet
+{
+}

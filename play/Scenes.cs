@@ -320,10 +320,11 @@ public static class Scenes
         return new[] { Clip("step1"), Clip("step2"), Clip("step3") };
     }
 
-    /// <summary>An enemy's body: tag Enemy, Animator, AudioSource, Rigidbody and a box round its centre.</summary>
+    /// <summary>An enemy's body: tag Enemy, Animator, AudioSource, Rigidbody, a blank renderer and a box round its centre.</summary>
     static GameObject Body(string name)
     {
         GameObject go = Make(name, null, "Enemy");
+        go.AddComponent<Renderer>();
         go.AddComponent<Animator>();
         go.AddComponent<AudioSource>();
         go.AddComponent<Rigidbody>();

@@ -207,29 +207,26 @@ public static class Scenes
 
     public static GameObject Joker()
     {
-        GameObject go = Body("Joker");
-        Agent(go, 3);
-        Make("Shadow", go.transform).AddComponent<AfterImageEffects>();
-        Joker joker = go.AddComponent<Joker>();
-        joker.disappear = Prefab(Make("Disappear"));
-        joker.blade = Shot<Blade>("Blade", go.transform, 2, 5);
-        joker.blade_throw = Clip("blade_throw");
-        joker.teleport = Clip("teleport");
-        Stats(joker, 120);
-        return Prefab(go);
+        return BladeThrower<Joker>("Joker", 120);
     }
 
     public static GameObject Test()
     {
-        GameObject go = Body("test");
+        return BladeThrower<test>("test", 50);
+    }
+
+    /// <summary>Joker and test carry the same blades, after-image and teleport.</summary>
+    static GameObject BladeThrower<T>(string name, int hp) where T : Enemy, new()
+    {
+        GameObject go = Body(name);
         Agent(go, 3);
         Make("Shadow", go.transform).AddComponent<AfterImageEffects>();
-        test enemy = go.AddComponent<test>();
+        dynamic enemy = go.AddComponent<T>();
         enemy.disappear = Prefab(Make("Disappear"));
-        enemy.blade = Shot<Blade>("Blade", go.transform, 2, 5);
+        enemy.blade = Shot<Blade>("Blade", go.transform, 2, 2);
         enemy.blade_throw = Clip("blade_throw");
         enemy.teleport = Clip("teleport");
-        Stats(enemy, 50);
+        Stats(enemy, hp);
         return Prefab(go);
     }
 
@@ -239,7 +236,7 @@ public static class Scenes
         Agent(go, 3);
         Wizard wizard = go.AddComponent<Wizard>();
         wizard.disappear = Prefab(Make("Disappear"));
-        wizard.Fireball = Shot<Fireball>("Fireball", go.transform, 1.5f, 10);
+        wizard.Fireball = Shot<Fireball>("Fireball", go.transform, 1.5f, 8);
         GameObject sheild = Make("MagicShield");
         sheild.AddComponent<BoxCollider>().size = new Vector3(20, 20, 2);
         wizard.magicsheild = Prefab(sheild);

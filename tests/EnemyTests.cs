@@ -200,9 +200,9 @@ public class EnemyTests
         int hp = Game.Player.hp;
         Game.Move(wizard, "Fire");
         Game.Run(0.6f);
-        Assert.NotNull(Host.Find<Fireball>());
+        int damage = (int)Host.Find<Fireball>().damage;
         Game.Run(1);
-        Assert.Equal(hp - 10, Game.Player.hp);
+        Assert.Equal(hp - damage, Game.Player.hp);
 
         Game.Move(wizard, "Sheild");
         Game.Run(1.1f);

@@ -21,16 +21,22 @@ public class StageTests
         Game.Run(1 / 30f);
     }
 
-    [Fact]
-    public void Stage1_1_from_the_select_scene_to_mission_succeed_stores_the_next_stage_and_a_weapon()
+    /// <summary>Opens a stage from the select scene and plays it, as play/ does, with hp enough to win.</summary>
+    static void Play(string stage)
     {
         Game.Load("Scene_Select");
-        Program.Open("Scene1-1");
+        Program.Open(stage);
         Game.Run(1 / 30f);
         Game.Player.hp = 100000;
         for (int i = 0; i < 200 && Host.scene != "Scene_Select"; i++)
             Game.Run(1, true);
         Game.Run(1 / 30f);
+    }
+
+    [Fact]
+    public void Stage1_1_from_the_select_scene_to_mission_succeed_stores_the_next_stage_and_a_weapon()
+    {
+        Play("Scene1-1");
 
         Assert.Equal("Scene_Select", Host.scene);
         Assert.StartsWith("Mission Succeed\nNew Weapon Unlocked: ", Host.Find<ScoreScene>().txt.text);
@@ -130,20 +136,15 @@ public class StageTests
     [Fact]
     public void Boss_stage_clears_when_the_king_dies()
     {
-        Game.Load("Scene_Select");
-        Program.Open("Scene1-Boss");
-        Game.Run(1 / 30f);
-        Game.Player.hp = 100000;
-        for (int i = 0; i < 200 && Host.scene != "Scene_Select"; i++)
-            Game.Run(1, true);
-        Game.Run(1 / 30f);
+        Play("Scene1-Boss");
         Assert.StartsWith("Mission Succeed", Host.Find<ScoreScene>().txt.text);
     }
 
     static (int stage, string weapon, string tip) Unlock(int stage, int stagenum, string weapon)
     {
         PlayerPrefs.SetInt("stage", stage);
-        PlayerPrefs.SetString("weapon", weapon);
+        if (weapon != null)
+            PlayerPrefs.SetString("weapon", weapon);
         GameManager.stagenum = stagenum;
         new GameObject().AddComponent<GameManager>().RandomUnlock();
         return (PlayerPrefs.GetInt("stage"), PlayerPrefs.GetString("weapon"), GameManager.tip);
@@ -153,7 +154,8 @@ public class StageTests
     public void RandomUnlock_picks_from_the_band_of_the_stage_and_advances_only_the_furthest_stage()
     {
         Game.Load("Scene_Select");
-        var first = Unlock(0, 0, "11000000000");
+        var first = Unlock(0, 0, null);
+        Assert.StartsWith("11", first.weapon);
         Assert.Equal(1, first.stage);
         Assert.Equal(1, first.weapon.Substring(2, 4).Count(c => c == '1'));
 
@@ -168,8 +170,6 @@ public class StageTests
 
         Assert.Equal((8, "11111111111", "Mission Succeed\n"), Unlock(8, 8, "11111111111"));
         Assert.Equal(2, Unlock(2, 1, "11000000000").stage);
-        PlayerPrefs.DeleteAll();
-        Assert.Equal(1, Unlock(0, 0, PlayerPrefs.GetString("weapon", "11000000000")).stage);
     }
 
     [Fact]

@@ -21,7 +21,7 @@ public static class Scenes
         Host.Register("Scene1-2", () => Stage<Data1_2, GenerateRule1_2>("wave", new[] { 2, 2, 2 }, Knight(), DarkKnight()));
         Host.Register("Scene1-3", () => Stage<Data1_3, GenerateRule1_3>("wave", new[] { 2, 2, 3 }, Joker(), Wizard(), Princess()));
         Host.Register("Scene1-4", () => Stage<Data1_4, GenerateRule1_4>("wave", new[] { 2, 2, 3, 2 }, Man(), Knight(), Wizard(), Joker()));
-        Host.Register("Scene1-5", () => Stage<Data1_5, GenerateRule1_4>("score", new[] { 3, 3, 3, 100 }, Test(), SummonMan(), Woman(), DarkKnight()));
+        Host.Register("Scene1-5", () => Stage<Data1_5, GenerateRule1_4>("score", new[] { 3, 3, 3, 100 }, Test(), SummonMan(), Woman(), DarkKnight(), Man()));
         Host.Register("Scene1-Boss", Boss);
         Host.Register("Scene_Help", Help);
         Host.Register("Scene_Video", Video);

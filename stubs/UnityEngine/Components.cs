@@ -144,7 +144,7 @@ namespace UnityEngine
         public bool enabled = true;
         Material instance;
 
-        public Material material { get => instance ?? (instance = new Material()); set => instance = value; }
+        public Material material => instance ?? (instance = new Material());
     }
 
     public class Mesh : Object

@@ -27,11 +27,10 @@ namespace UnityEngine
 
         public static bool operator !=(Object a, Object b) => !(a == b);
 
-        /// <summary>Destroys the object, with its children, at the end of the frame.</summary>
+        /// <summary>Destroys a game object, with its children, at the end of the frame.</summary>
         public static void Destroy(Object obj)
         {
-            GameObject go = obj as GameObject ?? (obj as Component)?.gameObject;
-            if (go != null) Host.to_destroy.Add(go);
+            if (obj is GameObject go) Host.to_destroy.Add(go);
         }
 
         public static T Instantiate<T>(T original) where T : Object => Instantiate(original, null);

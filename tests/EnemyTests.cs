@@ -53,13 +53,20 @@ public class EnemyTests
         Assert.Equal(90, Game.Player.hp);
     }
 
+    /// <summary>A knight that leaps at the player from a local position, and attacks no other way.</summary>
+    static Knight Leap(Vector3 local)
+    {
+        Game.Arena();
+        Knight knight = Game.Spawn<Knight>(Scenes.Knight(), local);
+        knight.attack_interval = 100;
+        Game.Move(knight, "Fly");
+        return knight;
+    }
+
     [Fact]
     public void Knight_leap_hangs_on_strikes_every_2_s_and_falls_when_the_phone_is_shaken_past_25()
     {
-        Game.Arena();
-        Knight knight = Game.Spawn<Knight>(Scenes.Knight(), front);
-        knight.attack_interval = 100;
-        Game.Move(knight, "Fly");
+        Knight knight = Leap(front);
         Game.Run(3.5f);
         GameObject extracam = GameObject.FindWithTag("ExtraCamera");
         Knight hanging = extracam.GetComponentInChildren<Knight>();
@@ -80,10 +87,7 @@ public class EnemyTests
     [Fact]
     public void Knight_leap_that_misses_ends_after_10_s_and_counts_as_a_kill()
     {
-        Game.Arena();
-        Knight knight = Game.Spawn<Knight>(Scenes.Knight(), new Vector3(-30, 8, 0));
-        knight.attack_interval = 100;
-        Game.Move(knight, "Fly");
+        Knight knight = Leap(new Vector3(-30, 8, 0));
         Game.Run(10.8f);
         Assert.True(knight != null);
         Game.Run(0.4f);

@@ -94,11 +94,8 @@ namespace UnityEngine
             foreach (MonoBehaviour b in behaviours.Where(IsRunning)) Send(b, "Update");
             Triggers();
             foreach (Coroutine c in coroutines.ToList())
-            {
-                if (c.done || !IsAlive(c.owner)) coroutines.Remove(c);
-                else if (c.Ready) c.Resume();
-            }
-            coroutines.RemoveAll(c => c.done);
+                if (!c.done && IsAlive(c.owner) && c.Ready) c.Resume();
+            coroutines.RemoveAll(c => c.done || !IsAlive(c.owner));
 
             foreach (GameObject go in to_destroy.ToList()) Remove(go);
             to_destroy.Clear();

@@ -61,6 +61,7 @@ public class DarkKnight : Enemy
                 }
                 else return;
             }
+            else return;
 
         }
 

@@ -54,7 +54,7 @@ public class DissolveObject : Bullet
         yield return new WaitForSeconds(time + 0.5f);
 
         // Computed before unparenting, so it uses the parent's forward direction.
-        var fly_position = -fly_distance * transform.parent.forward;
+        var fly_position = transform.position - fly_distance * transform.parent.forward;
         gameObject.transform.SetParent(gameObject.transform.root);
         iTween.MoveTo(gameObject, iTween.Hash("position", fly_position, "speed", speed, "easetype", "linear"));
     }

@@ -109,6 +109,8 @@ public class Joker : Enemy
                 else
                     return;
             }
+            else
+                return;
         }
 
         if (if_alive)
@@ -212,9 +214,8 @@ public class Joker : Enemy
             // inactive in the scene.
             GameObject bladeobj = Instantiate(blade, blade.transform.parent);
             bladeobj.GetComponent<Blade>().EnemyFrom(this);
-            // (i - 2) centres the fan only for five blades: i from 0 to 4 gives -2, -1, 0, 1, 2
-            // times offsetangle, e.g. -10 to 10 degrees at 5.
-            bladeobj.GetComponent<Blade>().offset = (i - 2) * offsetangle;
+            // The fan is centred on the player: five blades at 5 degrees give -10 to 10 degrees.
+            bladeobj.GetComponent<Blade>().offset = (i - (childblade - 1) / 2f) * offsetangle;
             bladeobj.SetActive(true);
         }
     }

@@ -150,10 +150,9 @@ public class King : Enemy
     {
         yield return new WaitForSeconds(2);
 
-        // This only yields one frame; the attack below still runs if the king died during the
-        // wait.
+        // A king that died during the wait attacks no more.
         if (!if_alive)
-            yield return null;
+            yield break;
 
         // Each of the three openings has a 1 in 3 chance.
         int attackID = random.Next(1, 4);
@@ -181,8 +180,8 @@ public class King : Enemy
         count += damage;
         if (hp <= 0)
             Die();
-        // Once count passes 150, every later hit in the same visit starts another Escape.
-        if (count >= 150)
+        // Once count passes 150, a hit starts an Escape unless one is already under way.
+        if (count >= 150 && !if_escape)
             StartCoroutine(Escape());
         StartCoroutine(Hit_Coroutine());
     }
@@ -276,9 +275,8 @@ public class King : Enemy
     {
         animator.SetFloat("Speed_f", 0.5f);
         animator.SetInteger("Animation_int", 0);
-        // LookAt takes a world point, so this aims at the point opposite the forward vector from
-        // the world origin, not a reversed heading.
-        transform.LookAt(-transform.forward);
+        // Turns around: LookAt takes a world point, so the point one unit behind the king.
+        transform.LookAt(transform.position - transform.forward);
         // The inner body is hidden at once, before the walk-off, and the outer model only after
         // one second.
         bodyint.SetActive(false);

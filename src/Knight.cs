@@ -43,6 +43,8 @@ public class Knight : Enemy
     private bool if_hang = false;
 
     private float attack_timer = 0;
+    // The leap's anchor, removed with the knight.
+    private GameObject anchor;
 
     protected override void Start()
     {
@@ -79,6 +81,10 @@ public class Knight : Enemy
                 {
                     return;
                 }
+            }
+            else
+            {
+                return;
             }
         }
 
@@ -188,7 +194,9 @@ public class Knight : Enemy
         // this enemy.
         Vector3 targetpos = fly_distance * Vector3.Normalize(player.transform.position - this.gameObject.transform.position);
         // Parent anchor is moved by iTween so the animated knight keeps its own local transform.
-        GameObject anchor = Instantiate(new GameObject(), this.gameObject.transform.position, this.gameObject.transform.rotation);
+        anchor = new GameObject();
+        anchor.transform.position = this.gameObject.transform.position;
+        anchor.transform.rotation = this.gameObject.transform.rotation;
         this.gameObject.transform.SetParent(anchor.transform, true);
         yield return new WaitForSeconds(1f * (float)speedfactor);
         iTween.MoveTo(anchor, iTween.Hash("position", targetpos, "speed", speed, "easetype", "linear", "looktarget", targetpos));
@@ -201,6 +209,7 @@ public class Knight : Enemy
         yield return new WaitForSeconds(destroytime);
         GameObject.FindWithTag("SceneData").GetComponent<SceneData>().killed_enemy += 1;
         Destroy(this.gameObject);
+        Destroy(anchor);
     }
 
     protected void OnTriggerEnter(Collider other)
@@ -208,8 +217,10 @@ public class Knight : Enemy
         if (other.gameObject.CompareTag("Player"))
         {
             Hang();
-            // The flying original is removed; the hanging copy made in Hang takes over.
+            // The flying original is removed with its anchor; the hanging copy made in Hang takes
+            // over.
             Destroy(gameObject);
+            Destroy(anchor);
         }
     }
 

@@ -43,6 +43,10 @@ public class Man : Enemy
                     return;
                 }
             }
+            else
+            {
+                return;
+            }
         }
 
         if (if_alive)

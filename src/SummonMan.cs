@@ -34,8 +34,6 @@ public class SummonMan : Enemy
                 + 0.02f * Vector3.Normalize(player.transform.position - gameObject.transform.position),
                 Vector3.Normalize(player.transform.position - gameObject.transform.position));
 
-            // If nothing is hit within 10 units, execution falls through to the combat code even
-            // though if_find stays false.
             if (Physics.Raycast(ray, out RaycastHit hit, 10f))
             {
                 if (hit.transform.gameObject.tag == "Player")
@@ -59,6 +57,10 @@ public class SummonMan : Enemy
                 {
                     return;
                 }
+            }
+            else
+            {
+                return;
             }
         }
 

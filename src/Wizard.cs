@@ -74,6 +74,10 @@ public class Wizard : Enemy
                     return;
                 }
             }
+            else
+            {
+                return;
+            }
         }
 
         if (if_alive)

@@ -37,6 +37,7 @@ public class Woman : Enemy {
 				}	//find player, start attack.
 				else return;	//can not see player
 			}
+			else return;
 		}
 		if(if_alive){
 			if(!if_run)

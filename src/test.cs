@@ -94,9 +94,9 @@ public class test : Enemy {
         for (int i = 0; i < childblade; ++i) {
             GameObject temp = Instantiate(blade, blade.transform.parent);
             temp.GetComponent<Blade>().EnemyFrom(this);
-            // Spread is centred on index 2: with 5 blades and 5 degrees the offsets are -10, -5,
-            // 0, 5, 10.
-            temp.GetComponent<Blade>().offset = (i - 2) * offsetangle;
+            // Spread is centred on the middle blade: with 5 blades and 5 degrees the offsets are
+            // -10, -5, 0, 5, 10.
+            temp.GetComponent<Blade>().offset = (i - (childblade - 1) / 2f) * offsetangle;
             temp.SetActive(true);
         }
     }
@@ -117,7 +117,7 @@ public class test : Enemy {
         if (!if_alive)
             return;
 
-        if (random.Next(1, 4) >= 1) {
+        if (random.Next(1, 4) == 1) {
             StartCoroutine(Avoid());
         }
         else {

@@ -30,6 +30,19 @@ public class EnemyTests
     }
 
     [Fact]
+    public void Enemies_that_cannot_see_the_player_within_10_units_neither_turn_to_nor_attack_him()
+    {
+        foreach (GameObject prefab in new[] { Scenes.Man(), Scenes.Woman(), Scenes.Knight(), Scenes.DarkKnight(), Scenes.Joker(), Scenes.Wizard(), Scenes.SummonMan() })
+        {
+            Game.Arena();
+            Enemy enemy = Game.Spawn<Enemy>(prefab, new Vector3(240, 20, 70));
+            Vector3 position = enemy.transform.position, forward = enemy.transform.forward;
+            Game.Run(2);
+            Assert.Equal((false, position, forward), (enemy.if_find, enemy.transform.position, enemy.transform.forward));
+        }
+    }
+
+    [Fact]
     public void Woman_runs_then_shoots_or_throws()
     {
         Game.Arena();
@@ -142,6 +155,16 @@ public class EnemyTests
     }
 
     [Fact]
+    public void King_that_dies_in_the_wait_before_an_attack_makes_no_attack()
+    {
+        King king = Appeared();
+        king.Hit(1000);
+        Game.Run(2.5f);
+        Assert.Equal(0, king.GetComponent<Animator>().GetInteger("Animation_int"));
+        Assert.Equal(0, Named("Knight(Clone)"));
+    }
+
+    [Fact]
     public void King_sneers_and_escapes_summons_two_knights_and_casts_its_field()
     {
         King king = Appeared();
@@ -250,40 +273,43 @@ public class EnemyTests
     }
 
     [Fact]
-    public void Test_enemy_sidesteps_every_hit_with_the_after_image_on()
+    public void Test_enemy_sidesteps_a_third_of_hits_with_the_after_image_on_and_can_be_killed()
     {
         Game.Arena();
         test enemy = Game.Spawn<test>(Scenes.Test(), front);
         Vector3 start = enemy.transform.position;
-        for (int i = 0; i < 10; i++)
-            enemy.Hit(100);
-        Assert.Equal(50, enemy.hp);
+        for (int i = 0; i < 30; i++)
+            enemy.Hit(1);
+        Assert.InRange(enemy.hp, 50 - 29, 50 - 1);
         AfterImageEffects shadow = enemy.GetComponentInChildren<AfterImageEffects>();
         Assert.True(shadow._OpenAfterImage);
         Game.Run(0.3f);
         Assert.NotEqual(start, enemy.transform.position);
         Game.Run(0.3f);
         Assert.False(shadow._OpenAfterImage);
+        for (int i = 0; i < 30; i++)
+            enemy.Hit(100);
+        Assert.False(enemy.if_alive);
     }
 
     [Fact]
-    public void DissolveObject_dissolves_in_dims_its_light_then_flies_after_2_5_s_and_hurts_the_player()
+    public void DissolveObject_dissolves_in_dims_its_light_then_flies_straight_back_after_2_5_s_and_hurts_the_player()
     {
         Game.Load("Scene1-Boss");
         King king = Host.Find<King>();
         king.gameObject.SetActive(false);
         GameObject field = Object.Instantiate(king.kingfield, king.transform.parent);
-        field.transform.localPosition = new Vector3(0, 18, 40);
-        field.transform.localRotation = Quaternion.Euler(0, 180, 0);
+        field.transform.localPosition = new Vector3(-60, 18, 70);
+        field.transform.localRotation = Quaternion.Euler(0, -90, 0);
         Game.Run(1);
         DissolveObject dissolve = field.GetComponentInChildren<DissolveObject>();
         float threshold = dissolve.GetComponent<Renderer>().material.floats["_Threshold"];
         Assert.InRange(threshold, 0.4f, 0.6f);
         Assert.InRange(field.GetComponentInChildren<Light>().intensity, 0.75f, 0.85f);
         Game.Run(1.4f);
-        Assert.Equal(new Vector3(0, 1, 2), dissolve.transform.position);
+        Assert.Equal(new Vector3(-3, 1, 3.5f), dissolve.transform.position);
         Assert.Equal(100, Game.Player.hp);
-        Game.Run(0.5f);
+        Game.Run(0.7f);
         Assert.Equal(80, Game.Player.hp);
         Assert.True(dissolve == null);
     }

@@ -31,14 +31,14 @@ public class GenerateRule1_1 : EnemyGenerate
                         // The upper bound of random.Next is exclusive, so any index from 0 to
                         // Count - 1 can be picked.
                         EnemyArea specific_area = scenedata.area[random.Next(0, scenedata.area.Count)];
-                        GameObject instance = (GameObject)Instantiate(scenedata.enemy[0]);
+                        GameObject instance = Instantiate(scenedata.enemy[0]);
                         // With false, the local transform is kept, so localPosition below is
                         // relative to enemy_parent.
                         instance.transform.SetParent(scenedata.enemy_parent.transform, false);
                         instance.transform.localPosition = specific_area.RandomPos();
                         // The effect is parented to the enemy, so it moves with it and is
                         // destroyed with it.
-                        GameObject effect = (GameObject)Instantiate(generate_eff);
+                        GameObject effect = Instantiate(generate_eff);
                         effect.transform.SetParent(instance.transform, false);
                     }
                 }
@@ -52,10 +52,10 @@ public class GenerateRule1_1 : EnemyGenerate
                         EnemyArea specific_area = scenedata.area[random.Next(0, scenedata.area.Count)];
                         // Wave 1 mixes all enemy types; wave 0 uses only type 0 and later waves
                         // only type 1.
-                        GameObject instance = (GameObject)Instantiate(scenedata.enemy[random.Next(0, scenedata.enemy.Count)]);
+                        GameObject instance = Instantiate(scenedata.enemy[random.Next(0, scenedata.enemy.Count)]);
                         instance.transform.SetParent(scenedata.enemy_parent.transform, false);
                         instance.transform.localPosition = specific_area.RandomPos();
-                        GameObject effect = (GameObject)Instantiate(generate_eff);
+                        GameObject effect = Instantiate(generate_eff);
                         effect.transform.SetParent(instance.transform, false);
                     }
                 }
@@ -67,10 +67,10 @@ public class GenerateRule1_1 : EnemyGenerate
                     for (int i = 0; i < 2; i++)
                     {
                         EnemyArea specific_area = scenedata.area[random.Next(0, scenedata.area.Count)];
-                        GameObject instance = (GameObject)Instantiate(scenedata.enemy[1]);
+                        GameObject instance = Instantiate(scenedata.enemy[1]);
                         instance.transform.SetParent(scenedata.enemy_parent.transform, false);
                         instance.transform.localPosition = specific_area.RandomPos();
-                        GameObject effect = (GameObject)Instantiate(generate_eff);
+                        GameObject effect = Instantiate(generate_eff);
                         effect.transform.SetParent(instance.transform, false);
                     }
                 }

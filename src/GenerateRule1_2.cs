@@ -26,10 +26,10 @@ public class GenerateRule1_2 : EnemyGenerate
                     {
                         EnemyArea specific_area = scenedata.area[random.Next(0, scenedata.area.Count)];
                         // Wave 0 uses only enemy type 0, so enemy must hold at least one entry.
-                        GameObject instance = (GameObject)Instantiate(scenedata.enemy[0]);
+                        GameObject instance = Instantiate(scenedata.enemy[0]);
                         instance.transform.SetParent(scenedata.enemy_parent.transform, false);
                         instance.transform.localPosition = specific_area.RandomPos();
-                        GameObject effect = (GameObject)Instantiate(generate_eff);
+                        GameObject effect = Instantiate(generate_eff);
                         effect.transform.SetParent(instance.transform, false);
                     }
                 }
@@ -42,10 +42,10 @@ public class GenerateRule1_2 : EnemyGenerate
                     {
                         EnemyArea specific_area = scenedata.area[random.Next(0, scenedata.area.Count)];
                         // Wave 1 picks any enemy type with equal chance.
-                        GameObject instance = (GameObject)Instantiate(scenedata.enemy[random.Next(0, scenedata.enemy.Count)]);
+                        GameObject instance = Instantiate(scenedata.enemy[random.Next(0, scenedata.enemy.Count)]);
                         instance.transform.SetParent(scenedata.enemy_parent.transform, false);
                         instance.transform.localPosition = specific_area.RandomPos();
-                        GameObject effect = (GameObject)Instantiate(generate_eff);
+                        GameObject effect = Instantiate(generate_eff);
                         effect.transform.SetParent(instance.transform, false);
                     }
                 }
@@ -59,10 +59,10 @@ public class GenerateRule1_2 : EnemyGenerate
                     for (int i = 0; i < 2; i++)
                     {
                         EnemyArea specific_area = scenedata.area[random.Next(0, scenedata.area.Count)];
-                        GameObject instance = (GameObject)Instantiate(scenedata.enemy[1]);
+                        GameObject instance = Instantiate(scenedata.enemy[1]);
                         instance.transform.SetParent(scenedata.enemy_parent.transform, false);
                         instance.transform.localPosition = specific_area.RandomPos();
-                        GameObject effect = (GameObject)Instantiate(generate_eff);
+                        GameObject effect = Instantiate(generate_eff);
                         effect.transform.SetParent(instance.transform, false);
                     }
                 }

@@ -26,10 +26,10 @@ public class GenerateRule1_3 : EnemyGenerate
                     {
                         EnemyArea specific_area = scenedata.area[random.Next(0, scenedata.area.Count)];
                         // The upper bound 2 is exclusive, so only types 0 and 1 appear.
-                        GameObject instance = (GameObject)Instantiate(scenedata.enemy[random.Next(0, 2)]);
+                        GameObject instance = Instantiate(scenedata.enemy[random.Next(0, 2)]);
                         instance.transform.SetParent(scenedata.enemy_parent.transform, false);
                         instance.transform.localPosition = specific_area.RandomPos();
-                        GameObject effect = (GameObject)Instantiate(generate_eff);
+                        GameObject effect = Instantiate(generate_eff);
                         effect.transform.SetParent(instance.transform, false);
                     }
                 }
@@ -43,10 +43,10 @@ public class GenerateRule1_3 : EnemyGenerate
                     for (int i = 0; i < 2; i++)
                     {
                         EnemyArea specific_area = scenedata.area[random.Next(0, scenedata.area.Count)];
-                        GameObject instance = (GameObject)Instantiate(scenedata.enemy[2]);
+                        GameObject instance = Instantiate(scenedata.enemy[2]);
                         instance.transform.SetParent(scenedata.enemy_parent.transform, false);
                         instance.transform.localPosition = specific_area.RandomPos();
-                        GameObject effect = (GameObject)Instantiate(generate_eff);
+                        GameObject effect = Instantiate(generate_eff);
                         effect.transform.SetParent(instance.transform, false);
                     }
                 }
@@ -60,10 +60,10 @@ public class GenerateRule1_3 : EnemyGenerate
                     for (int i = 0; i < 3; i++)
                     {
                         EnemyArea specific_area = scenedata.area[random.Next(0, scenedata.area.Count)];
-                        GameObject instance = (GameObject)Instantiate(scenedata.enemy[random.Next(0, scenedata.enemy.Count)]);
+                        GameObject instance = Instantiate(scenedata.enemy[random.Next(0, scenedata.enemy.Count)]);
                         instance.transform.SetParent(scenedata.enemy_parent.transform, false);
                         instance.transform.localPosition = specific_area.RandomPos();
-                        GameObject effect = (GameObject)Instantiate(generate_eff);
+                        GameObject effect = Instantiate(generate_eff);
                         effect.transform.SetParent(instance.transform, false);
                     }
                 }

@@ -25,10 +25,10 @@ public class GenerateRule1_4 : EnemyGenerate
                     {
                         EnemyArea specific_area = scenedata.area[random.Next(0, scenedata.area.Count)];
                         // Wave 0 draws from every enemy type.
-                        GameObject instance = (GameObject)Instantiate(scenedata.enemy[random.Next(0, scenedata.enemy.Count)]);
+                        GameObject instance = Instantiate(scenedata.enemy[random.Next(0, scenedata.enemy.Count)]);
                         instance.transform.SetParent(scenedata.enemy_parent.transform, false);
                         instance.transform.localPosition = specific_area.RandomPos();
-                        GameObject effect = (GameObject)Instantiate(generate_eff);
+                        GameObject effect = Instantiate(generate_eff);
                         effect.transform.SetParent(instance.transform, false);
                     }
                 }
@@ -41,10 +41,10 @@ public class GenerateRule1_4 : EnemyGenerate
                     {
                         EnemyArea specific_area = scenedata.area[random.Next(0, scenedata.area.Count)];
                         // Starting at 1 skips type 0, so enemy needs at least two entries.
-                        GameObject instance = (GameObject)Instantiate(scenedata.enemy[random.Next(1, scenedata.enemy.Count)]);
+                        GameObject instance = Instantiate(scenedata.enemy[random.Next(1, scenedata.enemy.Count)]);
                         instance.transform.SetParent(scenedata.enemy_parent.transform, false);
                         instance.transform.localPosition = specific_area.RandomPos();
-                        GameObject effect = (GameObject)Instantiate(generate_eff);
+                        GameObject effect = Instantiate(generate_eff);
                         effect.transform.SetParent(instance.transform, false);
                     }
                 }
@@ -57,10 +57,10 @@ public class GenerateRule1_4 : EnemyGenerate
                     for (int i = 0; i < 3; i++)
                     {
                         EnemyArea specific_area = scenedata.area[random.Next(0, scenedata.area.Count)];
-                        GameObject instance = (GameObject)Instantiate(scenedata.enemy[random.Next(0, scenedata.enemy.Count)]);
+                        GameObject instance = Instantiate(scenedata.enemy[random.Next(0, scenedata.enemy.Count)]);
                         instance.transform.SetParent(scenedata.enemy_parent.transform, false);
                         instance.transform.localPosition = specific_area.RandomPos();
-                        GameObject effect = (GameObject)Instantiate(generate_eff);
+                        GameObject effect = Instantiate(generate_eff);
                         effect.transform.SetParent(instance.transform, false);
                     }
                 }
@@ -74,10 +74,10 @@ public class GenerateRule1_4 : EnemyGenerate
                     for (int i = 0; i < 2; i++)
                     {
                         EnemyArea specific_area = scenedata.area[random.Next(0, scenedata.area.Count)];
-                        GameObject instance = (GameObject)Instantiate(scenedata.enemy[random.Next(1, scenedata.enemy.Count)]);
+                        GameObject instance = Instantiate(scenedata.enemy[random.Next(1, scenedata.enemy.Count)]);
                         instance.transform.SetParent(scenedata.enemy_parent.transform, false);
                         instance.transform.localPosition = specific_area.RandomPos();
-                        GameObject effect = (GameObject)Instantiate(generate_eff);
+                        GameObject effect = Instantiate(generate_eff);
                         effect.transform.SetParent(instance.transform, false);
                     }
                 }

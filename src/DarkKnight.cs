@@ -54,7 +54,7 @@ public class DarkKnight : Enemy
                     // knight's forward direction is not spotted.
                     if (player.transform.root == player.transform && Mathf.Abs(Vector3.Angle(gameObject.transform.forward, ray.direction)) >= 80f)
                         return;
-                    if_find = !if_find;
+                    if_find = true;
                     // Starting at 1.0 instead of 0 skips the zero check, so the first attack
                     // reuses the current attack_interval.
                     attack_timer = 1.0f;
@@ -98,8 +98,7 @@ public class DarkKnight : Enemy
                 StartCoroutine(Attack());
             }
 
-            bool checkanimatorstage = animator.GetCurrentAnimatorStateInfo(0).IsName("Melee_OneHanded");
-            if (checkanimatorstage)
+            if (animator.GetCurrentAnimatorStateInfo(0).IsName("Melee_OneHanded"))
             {
                 StartCoroutine(ResetPara_coroutine());                        
             }
@@ -117,8 +116,7 @@ public class DarkKnight : Enemy
     protected override IEnumerator Attack()
     {
         // Next(1, 3) returns 1 or 2, so each attack is a dash or a slash with equal odds.
-        int n = random.Next(1, 3);
-        switch (n)
+        switch (random.Next(1, 3))
         {
             case 1:
                 yield return StartCoroutine(HitAndRun());

@@ -195,8 +195,8 @@ public class King : Enemy
         this.GetComponent<Rigidbody>().isKinematic = true;
         // Colliders are switched off before if_alive is cleared so no new hits land during the
         // death animation.
-        BoxCollider[] colliders2 = this.gameObject.GetComponentsInChildren<BoxCollider>();
-        foreach (BoxCollider collider in colliders2)
+        BoxCollider[] colliders = this.gameObject.GetComponentsInChildren<BoxCollider>();
+        foreach (BoxCollider collider in colliders)
         {
             collider.enabled = false;
         }

@@ -62,7 +62,7 @@ public class Knight : Enemy
             // Sighting is only tried after one second of accumulated time; the same timer is
             // reused for attacks once found.
             if (attack_timer <= 1) return;
-            Ray ray = new Ray(gameObject.transform.position + 0.02f * Vector3.Normalize(player.transform.position - gameObject.transform.position), Vector3.Normalize(player.transform.position - gameObject.transform.position)); ;
+            Ray ray = new Ray(gameObject.transform.position + 0.02f * Vector3.Normalize(player.transform.position - gameObject.transform.position), Vector3.Normalize(player.transform.position - gameObject.transform.position));
             RaycastHit hit;
             if(Physics.Raycast(ray, out hit, 10))
             {
@@ -166,11 +166,10 @@ public class Knight : Enemy
         audio.clip = swordclip;
         audio.Play();
         
-        yield return new WaitForSeconds(0.7f * (float)speedfactor);
-        // Local named sword shadows the field; the slash is parented where the sword field's
-        // parent is.
-        GameObject sword = Instantiate(slash, this.sword.transform.parent);
-        sword.GetComponentInChildren<Bullet>().EnemyFrom(this);
+        yield return new WaitForSeconds(0.7f * speedfactor);
+        // The slash is parented where the sword's parent is.
+        GameObject slashobj = Instantiate(slash, sword.transform.parent);
+        slashobj.GetComponentInChildren<Bullet>().EnemyFrom(this);
     }
 
     IEnumerator Fly()
@@ -181,10 +180,9 @@ public class Knight : Enemy
         BoxCollider[] boxsarr = GetComponentsInChildren<BoxCollider>();
         for (int i = 0; i < boxsarr.Length; i++)
         {
-            BoxCollider bc = boxsarr[i];
             // Colliders become triggers so touching the player reaches OnTriggerEnter instead of a
             // physical collision.
-            bc.isTrigger = true;
+            boxsarr[i].isTrigger = true;
         }
         animator.SetInteger("Animation_int", 0);
         animator.SetFloat("Speed_f", 1f);
@@ -198,7 +196,7 @@ public class Knight : Enemy
         anchor.transform.position = this.gameObject.transform.position;
         anchor.transform.rotation = this.gameObject.transform.rotation;
         this.gameObject.transform.SetParent(anchor.transform, true);
-        yield return new WaitForSeconds(1f * (float)speedfactor);
+        yield return new WaitForSeconds(1f * speedfactor);
         iTween.MoveTo(anchor, iTween.Hash("position", targetpos, "speed", speed, "easetype", "linear", "looktarget", targetpos));
         // A leap that never touches the player still ends after destroytime and counts as a kill.
         StartCoroutine(FlyEnd());
@@ -245,33 +243,31 @@ public class Knight : Enemy
             GameObject EC = Instantiate(extracam);
             // Instantiate copies this knight with its fields, so the copy is reset below to
             // kinematic, colliderless and flagged as hanging.
-            GameObject Knight = Instantiate(this.gameObject, EC.transform);
-            Knight.GetComponent<Knight>().if_hang = true;
-            Knight.GetComponent<Rigidbody>().isKinematic = true;
-            BoxCollider[] boxsarr = Knight.GetComponentsInChildren<BoxCollider>();
+            GameObject knightobj = Instantiate(this.gameObject, EC.transform);
+            knightobj.GetComponent<Knight>().if_hang = true;
+            knightobj.GetComponent<Rigidbody>().isKinematic = true;
+            BoxCollider[] boxsarr = knightobj.GetComponentsInChildren<BoxCollider>();
             for (int i = 0; i < boxsarr.Length; i++)
             {
-                BoxCollider bc = boxsarr[i];
-                bc.enabled = false;
+                boxsarr[i].enabled = false;
             }
             // Whole hierarchy moved to layer 9, including inactive children.
-            Knight.layer = 9;
-            Transform[] TransformArr = Knight.GetComponentsInChildren<Transform>(true);
+            knightobj.layer = 9;
+            Transform[] TransformArr = knightobj.GetComponentsInChildren<Transform>(true);
             foreach(Transform t in TransformArr)
             {
                 t.gameObject.layer = 9;
             }
-            Knight.transform.localScale = new Vector3(1.5f, 1.5f, 1.5f);
-            int va = random.Next(1, 3);
-            switch(va)
+            knightobj.transform.localScale = new Vector3(1.5f, 1.5f, 1.5f);
+            switch(random.Next(1, 3))
             {
                 case 1:
-                    Knight.transform.localPosition = hang_pos1;
-                    Knight.transform.localRotation = Quaternion.Euler(hang_rot1);
+                    knightobj.transform.localPosition = hang_pos1;
+                    knightobj.transform.localRotation = Quaternion.Euler(hang_rot1);
                     break;
                 case 2:
-                    Knight.transform.localPosition = hang_pos2;
-                    Knight.transform.localRotation = Quaternion.Euler(hang_rot2);
+                    knightobj.transform.localPosition = hang_pos2;
+                    knightobj.transform.localRotation = Quaternion.Euler(hang_rot2);
                     break;
             }
             
@@ -291,7 +287,7 @@ public class Knight : Enemy
         animator.SetBool("Death_b", true);
         audio.clip = down;
         audio.Play();
-        yield return new WaitForSeconds(3 * (float)speedfactor);
+        yield return new WaitForSeconds(3 * speedfactor);
         GameObject.FindWithTag("SceneData").GetComponent<SceneData>().killed_enemy += 1;
         // Destroys the parent, which for a hanging copy is the extra camera instance, ending the
         // hang view too.

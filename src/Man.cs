@@ -24,8 +24,6 @@ public class Man : Enemy
             attack_timer += Time.deltaTime;
             if (attack_timer <= 1) return;
             Ray ray = new Ray(gameObject.transform.position + 0.02f * Vector3.Normalize(player.transform.position - gameObject.transform.position), Vector3.Normalize(player.transform.position - gameObject.transform.position));
-            // Empty statement; has no effect.
-            ; 
             RaycastHit hit;
             if (Physics.Raycast(ray, out hit, 10))
             {
@@ -105,7 +103,7 @@ public class Man : Enemy
         _arrow.SetActive(true);
         _arrow.GetComponent<Bullet>().EnemyFrom(this);
         // Bow animation and sound follow the projectile spawn after speedfactor seconds.
-        yield return new WaitForSeconds((float)speedfactor);
+        yield return new WaitForSeconds(speedfactor);
         animator.SetBool("Reload_b", true);
         animator.SetBool("Shoot_b", true);
         
@@ -121,7 +119,7 @@ public class Man : Enemy
         _grenade.GetComponent<Bullet>().EnemyFrom(this);
 
         // Throw animation and sound start speedfactor seconds after the grenade is spawned.
-        yield return new WaitForSeconds((float)speedfactor);
+        yield return new WaitForSeconds(speedfactor);
         animator.SetInteger("WeaponType_int", 10);
 
         audio.clip = grenade_throw;

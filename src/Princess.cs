@@ -68,8 +68,7 @@ public class Princess : Enemy
             }
 
 
-            var current_state = animator.GetCurrentAnimatorStateInfo(0);
-            if (current_state.IsName("BowShoot") || animator.GetCurrentAnimatorStateInfo(0).IsName("GrenadeThrow"))
+            if (animator.GetCurrentAnimatorStateInfo(0).IsName("BowShoot") || animator.GetCurrentAnimatorStateInfo(0).IsName("GrenadeThrow"))
                 StartCoroutine(ResetPara_coroutine());
 
         }

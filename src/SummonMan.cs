@@ -81,8 +81,7 @@ public class SummonMan : Enemy
 
             // ResetPara_coroutine is started again on every frame while either attack animation
             // plays.
-            var current_state = animator.GetCurrentAnimatorStateInfo(0);
-            if (current_state.IsName("BowShoot") || animator.GetCurrentAnimatorStateInfo(0).IsName("GrenadeThrow"))
+            if (animator.GetCurrentAnimatorStateInfo(0).IsName("BowShoot") || animator.GetCurrentAnimatorStateInfo(0).IsName("GrenadeThrow"))
                 StartCoroutine(ResetPara_coroutine());
 
             // Weapon models are hidden only once the weapon type is back to zero and the animator
@@ -129,7 +128,7 @@ public class SummonMan : Enemy
         bullet.SetActive(true);
         bullet.GetComponent<Bullet>().EnemyFrom(this);
 
-        yield return new WaitForSeconds(1*(float)speedfactor);
+        yield return new WaitForSeconds(1*speedfactor);
 
         animator.SetBool("Reload_b", true);
         animator.SetBool("Shoot_b", true);
@@ -145,7 +144,7 @@ public class SummonMan : Enemy
         bullet.SetActive(true);
         bullet.GetComponent<Bullet>().EnemyFrom(this);
 
-        yield return new WaitForSeconds(1* (float)speedfactor);
+        yield return new WaitForSeconds(1* speedfactor);
 
         animator.SetInteger("WeaponType_int", 10);
         audio.clip = grenade_throw;
@@ -157,7 +156,7 @@ public class SummonMan : Enemy
         GetComponent<Rigidbody>().isKinematic = true;
         // Only BoxColliders are disabled, so other collider types stay active during the death
         // animation.
-        var colliders = gameObject.gameObject.GetComponentsInChildren<BoxCollider>();
+        var colliders = gameObject.GetComponentsInChildren<BoxCollider>();
         foreach (var col in colliders)
         {
             col.enabled = false;
@@ -169,9 +168,9 @@ public class SummonMan : Enemy
         audio.clip = down;
         audio.Play();
 
-        yield return new WaitForSeconds(3f* (float)speedfactor);
+        yield return new WaitForSeconds(3f* speedfactor);
 
-        Destroy(gameObject.gameObject);
+        Destroy(gameObject);
     }
 
 }

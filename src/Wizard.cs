@@ -123,7 +123,7 @@ public class Wizard : Enemy
 
         // The renderers are hidden for run_time scaled by speedfactor, so the NavMesh move looks
         // like a teleport.
-        var renderers = gameObject.gameObject.GetComponentsInChildren<Renderer>();
+        var renderers = gameObject.GetComponentsInChildren<Renderer>();
         foreach (var renderer_n in renderers)
         {
             renderer_n.enabled = false;
@@ -138,7 +138,7 @@ public class Wizard : Enemy
         yield return new WaitForSeconds(run_time* speedfactor);
 
         GetComponent<Rigidbody>().isKinematic = false;
-        var renderers_back = gameObject.gameObject.GetComponentsInChildren<Renderer>();
+        var renderers_back = gameObject.GetComponentsInChildren<Renderer>();
         foreach (var renderer_n in renderers_back)
         {
             renderer_n.enabled = true;

@@ -23,7 +23,7 @@ public class Woman : Enemy {
 			attack_timer+=Time.deltaTime;
 			if(attack_timer<=1) return;
 			// front of enemy not player but will sense means find enemy
-			Ray ray=new Ray(gameObject.transform.position+0.02f*Vector3.Normalize(player.transform.position-gameObject.transform.position), Vector3.Normalize((player.transform.position-gameObject.transform.position)));
+			Ray ray=new Ray(gameObject.transform.position+0.02f*Vector3.Normalize(player.transform.position-gameObject.transform.position), Vector3.Normalize(player.transform.position-gameObject.transform.position));
 			RaycastHit hit;
 			if(Physics.Raycast(ray,out hit,10)){
 				if(hit.transform.gameObject.tag=="Player"){
@@ -79,8 +79,7 @@ public class Woman : Enemy {
 	// different attack
 	protected override IEnumerator Attack() {
 		// two ways: shoot bow; throw grenade
-		int n=random.Next(1,3);
-		switch(n){
+		switch(random.Next(1,3)){
 			case 1:
 			yield return Bow();
 			break;
@@ -101,7 +100,7 @@ public class Woman : Enemy {
 		bullet.SetActive(true);
 		bullet.GetComponent<Bullet>().EnemyFrom(this);
 		// speedfactor seconds after animator, bow will shoot
-		yield return new WaitForSeconds((float)speedfactor);
+		yield return new WaitForSeconds(speedfactor);
 		animator.SetBool("Reload_b", true);
 		animator.SetBool("Shoot_b", true);
 		audio.clip=bow_shoot;
@@ -112,7 +111,7 @@ public class Woman : Enemy {
 		GameObject bullet=Instantiate(grenade, grenade.transform.parent);
 		bullet.SetActive(true);
 		bullet.GetComponent<Bullet>().EnemyFrom(this);
-		yield return new WaitForSeconds((float)speedfactor);
+		yield return new WaitForSeconds(speedfactor);
 
 		animator.SetInteger("WeaponType_int",10);
 		audio.clip=grenade_throw;
@@ -130,9 +129,9 @@ public class Woman : Enemy {
 		// Each axis offset lies in (-run_range, run_range]. With Enemy_scale 0.5 that is up to 10
 		// units either way. Height is set to 0.
 		Vector3 posvec=new Vector3((float)(run_range-random.NextDouble()*run_range*2),0,(float)(run_range-random.NextDouble()*run_range*2));
-		Vector3 Destiny=new Vector3(gameObject.transform.position.x+posvec.x, 0, gameObject.transform.position.z+posvec.z);
-		gameObject.transform.LookAt(Destiny);
-		agent.SetDestination(Destiny);
+		Vector3 dest=new Vector3(gameObject.transform.position.x+posvec.x, 0, gameObject.transform.position.z+posvec.z);
+		gameObject.transform.LookAt(dest);
+		agent.SetDestination(dest);
 
 		// Run length scales with speedfactor, e.g. 2 × 1.5 = 3 seconds.
 		yield return new WaitForSeconds(run_time*speedfactor);

@@ -92,12 +92,12 @@ public class test : Enemy {
         yield return new WaitForSeconds(0.5f * speedfactor);
         audio.PlayOneShot(blade_throw);
         for (int i = 0; i < childblade; ++i) {
-            GameObject temp = Instantiate(blade, blade.transform.parent);
-            temp.GetComponent<Blade>().EnemyFrom(this);
+            GameObject bladeobj = Instantiate(blade, blade.transform.parent);
+            bladeobj.GetComponent<Blade>().EnemyFrom(this);
             // Spread is centred on the middle blade: with 5 blades and 5 degrees the offsets are
             // -10, -5, 0, 5, 10.
-            temp.GetComponent<Blade>().offset = (i - (childblade - 1) / 2f) * offsetangle;
-            temp.SetActive(true);
+            bladeobj.GetComponent<Blade>().offset = (i - (childblade - 1) / 2f) * offsetangle;
+            bladeobj.SetActive(true);
         }
     }
 

@@ -11,8 +11,7 @@ public class video_cam : MonoBehaviour {
     /// check reads world z.
     /// </summary>
     void Update() {
-        Vector3 pos = transform.position;
-		if (pos.z >= 1.3) {
+		if (transform.position.z >= 1.3) {
 			transform.Translate(new Vector3(0, 0, -0.02f));
 		}
         else if (transform.position.z >= 0.3) {

@@ -52,7 +52,7 @@ static class Game
     {
         GameObject go = UnityEngine.Object.Instantiate(prefab, Data.enemy_parent.transform);
         go.transform.localPosition = local;
-        Run(1 / 30f);
+        Run(Program.frame);
         return go.GetComponent<T>();
     }
 

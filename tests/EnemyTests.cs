@@ -132,7 +132,7 @@ public class EnemyTests
         Game.Load("Scene1-Boss");
         King king = Host.Find<King>();
         for (int i = 0; i < 150 && !king.model.activeSelf; i++)
-            Game.Run(1 / 30f);
+            Game.Run(Program.frame);
         return king;
     }
 
@@ -145,7 +145,7 @@ public class EnemyTests
         Assert.True(king.bodyint.activeSelf);
 
         king.Hit(100);
-        Game.Run(1 / 30f);
+        Game.Run(Program.frame);
         Assert.True(king.bodyint.activeSelf);
         king.Hit(60);
         Assert.False(king.bodyint.activeSelf);
@@ -178,7 +178,7 @@ public class EnemyTests
         Game.Move(king, "Summon");
         Assert.Equal(knights + 2, Named("Knight(Clone)"));
         Game.Move(king, "KingField");
-        Game.Run(1 / 30f);
+        Game.Run(Program.frame);
         Assert.NotNull(Host.Find<DissolveObject>());
     }
 
@@ -190,7 +190,7 @@ public class EnemyTests
         joker.attack_interval = 100;
         Vector3 start = joker.transform.position;
         Game.Move(joker, "HitandRun");
-        Game.Run(1 / 30f);
+        Game.Run(Program.frame);
         Assert.False(joker.GetComponent<Renderer>().enabled);
         Assert.Contains(joker.transform.root.GetComponentsInChildren<Transform>(), t => t.name == "Disappear(Clone)");
         Game.Run(0.5f);

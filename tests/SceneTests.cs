@@ -14,14 +14,14 @@ public class SceneTests
         try
         {
             Game.Load("Scene1-1");
-            Game.Run(2 / 30f);
+            Game.Run(2 * Program.frame);
             Assert.Equal(60, Application.targetFrameRate);
             Assert.Contains("Setting frame rate to 60fps", log.ToString());
 
             Game.Load("Scene1-1");
             Application.targetFrameRate = 60;
             log.GetStringBuilder().Clear();
-            Game.Run(2 / 30f);
+            Game.Run(2 * Program.frame);
             Assert.Equal("", log.ToString());
         }
         finally
@@ -34,7 +34,7 @@ public class SceneTests
     public void Help_pages_next_wraps_previous_stops_at_1_menu_goes_to_select_and_quit_quits()
     {
         Game.Load("Scene_Help");
-        Game.Run(1 / 30f);
+        Game.Run(Program.frame);
         HelpSetting help = Host.Find<HelpSetting>();
         Player player = Host.Find<Player>();
         Assert.Equal("1 / 3", help.pagetext.text);
@@ -49,7 +49,7 @@ public class SceneTests
         help.Quit();
         Assert.True(Host.quit);
         help.Menu();
-        Game.Run(1 / 30f);
+        Game.Run(Program.frame);
         Assert.Equal("Scene_Select", Host.scene);
         Assert.True(player == null);
     }
@@ -58,7 +58,7 @@ public class SceneTests
     public void Intro_camera_steps_in_knights_run_after_their_wait_and_go_past_z_0_and_the_view_hands_over_after_3_s()
     {
         Game.Load("Scene_Video");
-        Game.Run(2 / 30f);
+        Game.Run(2 * Program.frame);
         video_cam cam = Host.Find<video_cam>();
         Assert.Equal(0.295f, cam.transform.position.z, 4);
 
@@ -69,7 +69,7 @@ public class SceneTests
         Game.Run(0.2f);
         Assert.True(knight.GetComponent<Animator>().GetBool("Run"));
         knight.transform.localPosition = new Vector3(0, 0, 0.1f);
-        Game.Run(1 / 30f);
+        Game.Run(Program.frame);
         Assert.True(knight == null);
 
         Game.Run(2.3f);

@@ -11,14 +11,14 @@ public class StageTests
     static void UntilSpawn()
     {
         for (int i = 0; i < 150 && Names().Length == 0; i++)
-            Game.Run(1 / 30f);
+            Game.Run(Program.frame);
     }
 
     static void Clear()
     {
         foreach (GameObject e in Game.Tagged("Enemy"))
             Object.Destroy(e);
-        Game.Run(1 / 30f);
+        Game.Run(Program.frame);
     }
 
     /// <summary>Opens a stage from the select scene and plays it, as play/ does, with hp enough to win.</summary>
@@ -26,11 +26,11 @@ public class StageTests
     {
         Game.Load("Scene_Select");
         Program.Open(stage);
-        Game.Run(1 / 30f);
+        Game.Run(Program.frame);
         Game.Player.hp = 100000;
         for (int i = 0; i < 200 && Host.scene != "Scene_Select"; i++)
             Game.Run(1, true);
-        Game.Run(1 / 30f);
+        Game.Run(Program.frame);
     }
 
     [Fact]
@@ -56,15 +56,15 @@ public class StageTests
         Game.Run(0.2f);
         Assert.Equal(new[] { "Knight(Clone)", "Knight(Clone)" }, Names());
         Object.Destroy(Game.Tagged("Enemy")[0]);
-        Game.Run(2 / 30f);
+        Game.Run(2 * Program.frame);
         Assert.Equal(3, Names().Length);
 
         Game.Data.wave = 2;
         Clear();
-        Game.Run(1 / 30f);
+        Game.Run(Program.frame);
         Assert.Equal(new[] { "DarkKnight(Clone)", "DarkKnight(Clone)" }, Names());
         Object.Destroy(Game.Tagged("Enemy")[0]);
-        Game.Run(2 / 30f);
+        Game.Run(2 * Program.frame);
         Assert.Single(Names());
     }
 
@@ -75,7 +75,7 @@ public class StageTests
         UntilSpawn();
         Assert.All(Names(), n => Assert.Contains(n, new[] { "Joker(Clone)", "Wizard(Clone)" }));
         Game.Data.killed_enemy = 2;
-        Game.Run(1 / 30f);
+        Game.Run(Program.frame);
         Assert.Equal((1, 0), (Game.Data.wave, Game.Data.killed_enemy));
 
         Clear();
@@ -86,7 +86,7 @@ public class StageTests
 
         Game.Data.wave = 2;
         Clear();
-        Game.Run(1 / 30f);
+        Game.Run(Program.frame);
         Assert.Equal(3, Names().Length);
     }
 
@@ -98,13 +98,13 @@ public class StageTests
         UntilSpawn();
         Assert.Equal(2, Names().Length);
         Assert.DoesNotContain("Man(Clone)", Names());
-        Game.Run(2 / 30f);
+        Game.Run(2 * Program.frame);
         Assert.Equal(4, Names().Length);
 
         Game.Data.wave = 2;
         foreach (GameObject e in Game.Tagged("Enemy").Skip(1))
             Object.Destroy(e);
-        Game.Run(2 / 30f);
+        Game.Run(2 * Program.frame);
         Assert.Equal(4, Names().Length);
     }
 
@@ -113,9 +113,9 @@ public class StageTests
     {
         Game.Load("Scene_Select");
         Program.Open("Scene1-1");
-        Game.Run(1 / 30f);
+        Game.Run(Program.frame);
         Game.Player.hp = 0;
-        Game.Run(2 / 30f);
+        Game.Run(2 * Program.frame);
         Assert.Equal("Scene_Select", Host.scene);
         Assert.Equal("Mission Failed", Host.Find<ScoreScene>().txt.text);
         Assert.Equal(0, PlayerPrefs.GetInt("stage"));
@@ -128,7 +128,7 @@ public class StageTests
         Game.Run(3.5f);
         Assert.Equal(0, GameManager.score_static);
         Game.Tagged("Enemy")[0].GetComponent<Enemy>().Die();
-        Game.Run(1 / 30f);
+        Game.Run(Program.frame);
         Assert.Equal(1, GameManager.score_static);
         Assert.Equal(1, Game.Player.score);
     }
@@ -176,13 +176,13 @@ public class StageTests
     public void Hud_shows_hp_wave_kills_and_ammo_counted_or_infinite()
     {
         Game.Load("Scene1-1");
-        Game.Run(1 / 30f);
+        Game.Run(Program.frame);
         GameManager manager = Host.Find<GameManager>();
         Assert.Equal(("100", "#1 0/2", "Pistol 12 / 12"), (manager.hptext.text, manager.missontext.text, manager.ammotext.text));
         foreach (int melee_or_named in new[] { 1, 3, 5 })
         {
             Game.Player.weapon_type = melee_or_named;
-            Game.Run(1 / 30f);
+            Game.Run(Program.frame);
             Assert.Equal(Tips.name[melee_or_named] + " \u221E", manager.ammotext.text);
         }
     }
@@ -195,7 +195,7 @@ public class StageTests
         Object.Instantiate(Game.Tagged("Enemy")[0].GetComponent<Man>().arrow).SetActive(true);
         Assert.NotEmpty(Game.Tagged("Bullet"));
         Host.Find<GameManager>().ResetScene();
-        Game.Run(1 / 30f);
+        Game.Run(Program.frame);
         Assert.Empty(Game.Tagged("Bullet"));
         Assert.Empty(Game.Tagged("Enemy"));
     }
@@ -205,7 +205,7 @@ public class StageTests
     {
         Game.Load("Scene1-1");
         Man man = Game.Spawn<Man>(Scenes.Man(), new Vector3(-10, 8, 10));
-        Game.Run(1 / 30f);
+        Game.Run(Program.frame);
         Player player = Game.Player;
         player.transform.LookAt(man.transform);
         GameButton button = Host.Find<GameButton>();
@@ -229,10 +229,10 @@ public class StageTests
     {
         Game.Load("Scene_Select");
         GameManager.tip = "Mission Failed";
-        Game.Run(1 / 30f);
+        Game.Run(Program.frame);
         Assert.Equal("Mission Failed", Host.Find<ScoreScene>().txt.text);
         Host.Find<ScoreScene>().GotoScene1_3();
-        Game.Run(1 / 30f);
+        Game.Run(Program.frame);
         Assert.Equal(("Scene1-3", 2), (Host.scene, GameManager.stagenum));
     }
 }
